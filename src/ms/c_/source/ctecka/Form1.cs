@@ -160,7 +160,7 @@ namespace ctecka
                     this.Invoke(new MyDelegateStateRP02Changed(State_RP02_Changed), new object[] { aState });
                     return;
                 }
-                if (aState == MyStateRP02Change.RP02_password_required)
+                if (aState == MyStateRP02Change.Password_needed)
                 {
                     MyGLOBAL.DisplayData(MessageType.Warning, "Pass needed", true);
                     if (RP02 != null && RP02.IsConnected)
