@@ -1,6 +1,7 @@
-# Sourced by test.sh and run.sh: installs what is missing (Mono, Xvfb) and starts Xvfb when there is no display.
+# Sourced by test.sh and run.sh: installs what is missing (Mono, Xvfb, gcc), starts Xvfb when there
+# is no display, and builds stubs/ptyserial.so, the serial-line stand-in (stubs/ptyserial.c).
 missing=""
-for package in mono-complete xvfb; do
+for package in mono-complete xvfb gcc; do
   dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
 done
 if [ -n "$missing" ]; then
@@ -16,3 +17,4 @@ if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=:$n
   sleep 1
 fi
+gcc -shared -fPIC -o stubs/ptyserial.so stubs/ptyserial.c -ldl

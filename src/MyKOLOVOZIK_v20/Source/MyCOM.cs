@@ -351,6 +351,24 @@ namespace ctecka
                 _timerOpening_Start();
                 comPort.Open();
                 _timerOpening_Stop();
+                //Mono never raises DataReceived on Linux (mono/mono#14118): poll the port instead
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    Thread tReadData = new Thread(() =>
+                    {
+                        try
+                        {
+                            while (comPort.IsOpen)
+                            {
+                                if (comPort.BytesToRead > 0) comPort_DataReceived(comPort, null);
+                                else Thread.Sleep(5);
+                            }
+                        }
+                        catch { }
+                    });
+                    tReadData.IsBackground = true;
+                    tReadData.Start();
+                }
                 this._DelegatePortOpenedWrited(_portName, true, false);
             } //try
             catch (Exception ex)

@@ -918,6 +918,7 @@ namespace ctecka
 							{
 								s = "OK";
 								MyGLOBAL.DisplayData(MessageType.Normal, s, false, false, false);
+								MyGLOBAL.Reading_in_progress = false;
 								SendStateToParent(MyStateRP02Change.PITs_readed);
 							}
 						}
