@@ -79,7 +79,7 @@ namespace ctecka
                     return;
                 }
 
-                if (aControl.GetType() == typeof(Control) || aControl.GetType().BaseType == typeof(Control) || aControl.GetType().BaseType == typeof(Form) )
+                if (aControl is Control)
                 {
                     (aControl as Control).Text = list[aLanguageIndex];
                 }

@@ -45,6 +45,19 @@ namespace RP02Prog.Tests
             Assert.True(checkedTexts > 40, checkedTexts.ToString());
         }
 
+        [Fact]
+        public void TextIsSetOnEveryKindOfControl()
+        {
+            var controls = new Control[] { new Button(), new TextBox(), new Form1() };
+            MyLOCALIZATION.Load(IniPath);
+            foreach (Control control in controls)
+            {
+                MyLOCALIZATION.SetTextFromKeyAndIndex(control, "LOG16", 1);
+                Assert.Equal("Zařízení je odpojeno!", control.Text);
+                control.Dispose();
+            }
+        }
+
         private static int CheckTexts(Control.ControlCollection aControls)
         {
             int n = 0;

@@ -36,6 +36,16 @@ namespace RP02Prog.Tests
         }
 
         [Fact]
+        public void AnswerWithoutDataIsNoPITs()
+        {
+            var encoded = new MyPacket(MyPacket.MyDevice.PC_b11, MyPacket.MyMessageType.b11, 0, 0x12AB, new List<byte>()).Packet_data_encoded;
+            var got = new MyPacket(encoded);
+            Assert.Empty(got.Data);
+            Assert.False(got.Is_PIT_incoming_1or8);
+            Assert.Null(got.PITs);
+        }
+
+        [Fact]
         public void PITsParsedFromAnswer()
         {
             // 8 PITs from position 123: PIT 123 used, the others empty

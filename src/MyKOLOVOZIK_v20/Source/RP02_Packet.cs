@@ -146,7 +146,7 @@ namespace ctecka
                 List<byte> data = null;
                 if (Packet_data != null)
                 {
-                    if (Packet_data.Count > 6)
+                    if (Packet_data.Count >= 6)
                     {
                         data = Packet_data.GetRange(4, Packet_data.Count - 6);
                     }

@@ -49,31 +49,28 @@ namespace ctecka
                     StreamReader sr = null;
                     try
                     {
-                        if (System.Globalization.CultureInfo.CurrentCulture.Parent.Name.ToUpper() == "CS")
+                        if (System.Globalization.CultureInfo.CurrentCulture.Parent.Name.ToUpper() == "CS") language = 1; // default cestina
+                        var file = new FileInfo(startupPath.DirectoryName + "\\" + "setup.ini");
+                        if (file.Exists)
                         {
-                            language = 1; // default cestina
-                            var file = new FileInfo(startupPath.DirectoryName + "\\" + "setup.ini");
-                            if (file.Exists)
-                            {
-                                sr = new StreamReader(file.FullName);
-                                string s = sr.ReadToEnd();
-                                string[] stream = s.Split('\n');
+                            sr = new StreamReader(file.FullName);
+                            string s = sr.ReadToEnd();
+                            string[] stream = s.Split('\n');
 
-                                for (int line = 0; line < stream.Length; line++)
+                            for (int line = 0; line < stream.Length; line++)
+                            {
+                                try
                                 {
-                                    try
+                                    string[] pair = stream[line].Split('=');
+                                    if (pair != null && pair.Length == 2)
                                     {
-                                        string[] pair = stream[line].Split('=');
-                                        if (pair != null && pair.Length == 2)
-                                        {
-                                            if (pair[0].ToLower() == "language") language = int.Parse(pair[1].Trim());
-                                            else if (pair[0].ToLower() == "com") MyGLOBAL.COM_port_number = int.Parse(pair[1].Trim());
-                                            else if (pair[0].ToLower() == "timelog") MyGLOBAL.LOG_TIME = (int.Parse(pair[1].Trim()) == 1);
-                                            else if (pair[0].ToLower() == "debug") MyGLOBAL.DEBUG = (int.Parse(pair[1].Trim()) == 1);
-                                        }
+                                        if (pair[0].ToLower() == "language") language = int.Parse(pair[1].Trim());
+                                        else if (pair[0].ToLower() == "com") MyGLOBAL.COM_port_number = int.Parse(pair[1].Trim());
+                                        else if (pair[0].ToLower() == "timelog") MyGLOBAL.LOG_TIME = (int.Parse(pair[1].Trim()) == 1);
+                                        else if (pair[0].ToLower() == "debug") MyGLOBAL.DEBUG = (int.Parse(pair[1].Trim()) == 1);
                                     }
-                                    catch { }
                                 }
+                                catch { }
                             }
                         }
                     }
@@ -917,7 +914,7 @@ namespace ctecka
         /// <param name="e"></param>
         private void menuPITDelete_Click(object sender, EventArgs e)
         {
-            if (this.RP02 == null) return;
+            if (this.RP02 == null || this.DisplayedHistory) return;
             if (this.dgvPITs.SelectedRows == null || this.dgvPITs.SelectedRows.Count == 0)
             {
                 MyLOCALIZATION.ShowMessage("Message6", "There are selected no lines!|Error!", this, MessageBoxButtons.OK, MessageBoxIcon.Information);
