@@ -7,6 +7,6 @@ cd "$(dirname "$0")"
 dotnet build stubs/RP02Device
 link=/dev/ttyUSB0
 ( while [ ! -e $link ]; do sleep 0.2; done
-  LD_PRELOAD=$PWD/stubs/ptyserial.so MONO_IOMAP=all mono src/ms/c_/source/ctecka/bin/Debug/net48/RP02Prog.exe ) &
+  LD_PRELOAD=$PWD/stubs/ptyserial.so MONO_IOMAP=all mono src/ctecka/bin/Debug/net48/RP02Prog.exe ) &
 mono stubs/RP02Device/bin/Debug/net48/RP02Device.exe $link || true
 wait
