@@ -1140,7 +1140,7 @@ namespace ctecka
                 if (MyGLOBAL.InProgressMsg == null || lbLOG.Items.Count == 0) return;
                 MyGLOBAL.InProgress = MyGLOBAL.InProgress + ".";
                 if (MyGLOBAL.InProgress.Length > 3) MyGLOBAL.InProgress = ".";
-                string s = MyGLOBAL.pDateTime.ToLongTimeString() + "  ";
+                string s = MyGLOBAL.InProgressTime.ToLongTimeString() + "  ";
                 if (!MyGLOBAL.LOG_TIME) s = "";
                 lbLOG.Items[0] = s + MyGLOBAL.InProgressMsg + MyGLOBAL.InProgress;
             }
@@ -1183,7 +1183,7 @@ namespace ctecka
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void aToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuDEBUG_Click(object sender, EventArgs e)
         {
             try
             {

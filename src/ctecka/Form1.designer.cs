@@ -482,7 +482,7 @@ namespace ctecka
             this.menuDEBUG.Name = "menuDEBUG";
             this.menuDEBUG.Size = new System.Drawing.Size(56, 20);
             this.menuDEBUG.Text = "DEBUG";
-            this.menuDEBUG.Click += new System.EventHandler(this.aToolStripMenuItem_Click);
+            this.menuDEBUG.Click += new System.EventHandler(this.menuDEBUG_Click);
             // 
             // Form1
             // 

@@ -90,7 +90,7 @@ namespace ctecka
         public static System.Windows.Forms.Timer LOG_timer = null;
         public static string InProgressMsg = null;
         public static string InProgress = null;
-        public static DateTime pDateTime = DateTime.Now;
+        public static DateTime InProgressTime = DateTime.Now;
 
         /// <summary>
         /// Displays a message on a new line of the log
@@ -141,7 +141,7 @@ namespace ctecka
                 }
                 else if (InProgressMsg != null)
                 {
-                    time = LOG_TIME ? pDateTime.ToLongTimeString() + "  " : "";
+                    time = LOG_TIME ? InProgressTime.ToLongTimeString() + "  " : "";
                     LOG_lb.Items[0] = time + InProgressMsg + "... " + aText;
                 }
                 else
@@ -153,7 +153,7 @@ namespace ctecka
                 {
                     InProgressMsg = aText;
                     InProgress = "";
-                    pDateTime = DateTime.Now;
+                    InProgressTime = DateTime.Now;
                 }
                 else
                 {

@@ -238,7 +238,7 @@ namespace ctecka
 					q = _COMs_available[_COMs_available_index];
 				}
 				_serial = null;
-				_serial = new MySerialCommunication("9600", "None", "1", "8", q, new MyDelegateDataRecieved(MyPR02_dataRecieved), new MyDelegatePortOpenedWrited(PortOpened));
+				_serial = new MySerialCommunication("9600", "None", "1", "8", q, new MyDelegateDataRecieved(MyRP02_dataRecieved), new MyDelegatePortOpenedWrited(PortOpened));
 				MyGLOBAL.DisplayData(MessageType.Normal, "Port opening..." + _serial.PortName, true);
 				_serial.OpenPort();
 				return 0;
@@ -784,7 +784,7 @@ namespace ctecka
 			{
 			}
 		}
-		private void MyPR02_dataRecieved(MyPacket aPacket)
+		private void MyRP02_dataRecieved(MyPacket aPacket)
 		{
 			try
 			{
@@ -1147,15 +1147,15 @@ namespace ctecka
 			StreamReader pr = null;
 			try
 			{
-				var sfd = new OpenFileDialog();
-				sfd.Filter = "CSV files(.csv)|*.csv";
-				sfd.DefaultExt = ".csv";
-				if (sfd.ShowDialog() != DialogResult.OK)
+				var ofd = new OpenFileDialog();
+				ofd.Filter = "CSV files(.csv)|*.csv";
+				ofd.DefaultExt = ".csv";
+				if (ofd.ShowDialog() != DialogResult.OK)
 				{
 					return 1;
 				}
-				pr = new StreamReader(sfd.FileName);
-				MyGLOBAL.DisplayData(MessageType.Normal, MyLOCALIZATION.ValueFromKeyAndIndex("LOG3", "File is open:") + " " + sfd.FileName, false);
+				pr = new StreamReader(ofd.FileName);
+				MyGLOBAL.DisplayData(MessageType.Normal, MyLOCALIZATION.ValueFromKeyAndIndex("LOG3", "File is open:") + " " + ofd.FileName, false);
 				string line;
 				if ((line = pr.ReadLine()) == null)
 				{
