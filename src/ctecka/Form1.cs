@@ -219,7 +219,7 @@ namespace ctecka
                     MyGLOBAL.DisplayData(MessageType.Normal, s, false);
                     this.dgvPITs.BackgroundColor = System.Drawing.Color.LightBlue;
                     this.dgvPITs.DefaultCellStyle.BackColor = this.dgvPITs.BackgroundColor;
-                    this.dgvPITs.ColumnHeadersDefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(153)))), ((int)(((byte)(180)))), ((int)(((byte)(255)))));
+                    this.dgvPITs.ColumnHeadersDefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(255, 153, 180, 255);
                     this.menuDeviceReadPITs_Click(null, new EventArgs());
                 }
 
@@ -230,7 +230,7 @@ namespace ctecka
                     MyGLOBAL.DisplayData(MessageType.Normal, MyLOCALIZATION.ValueFromKeyAndIndex("LOG16", "Device is disconnected!"), false);
                     this.dgvPITs.BackgroundColor = System.Drawing.Color.White;
                     this.dgvPITs.DefaultCellStyle.BackColor = this.dgvPITs.BackgroundColor;
-                    this.dgvPITs.ColumnHeadersDefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(240)))), ((int)(((byte)(240)))), ((int)(((byte)(240)))));
+                    this.dgvPITs.ColumnHeadersDefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(255, 240, 240, 240);
                 }
 
                 // RP02 - all PITs deleted

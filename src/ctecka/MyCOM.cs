@@ -497,7 +497,7 @@ namespace ctecka
                     int i_ofs = 0;
                     while (i_ofs < Recieved_bytes.Count)
                     {
-                        if (Recieved_bytes[i_ofs] == 0xFF)
+                        if (Recieved_bytes[i_ofs] == MyPacket.Header)
                         {
                             break;
                         }
@@ -513,7 +513,7 @@ namespace ctecka
                         i_ofs = 0;
                         while (i_ofs < Recieved_bytes.Count)
                         {
-                            if (Recieved_bytes[i_ofs] == 0xFE)
+                            if (Recieved_bytes[i_ofs] == MyPacket.Footer)
                             {
                                 List<byte> data = Recieved_bytes.GetRange(0, i_ofs + 1);
 

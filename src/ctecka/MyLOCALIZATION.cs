@@ -20,7 +20,7 @@ namespace ctecka
                 return null;
             }
 
-            int index = Keys.IndexOf(aKey); ;
+            int index = Keys.IndexOf(aKey);
 
             if (index < 0)
             {
@@ -233,9 +233,7 @@ namespace ctecka
                     title2 = texts[1];
                 }
 
-                DialogResult result = MessageBox.Show(aOwner, title1, title2, aButtons, aIcon);
-
-                return result;
+                return MessageBox.Show(aOwner, title1, title2, aButtons, aIcon);
             }
             catch
             {

@@ -98,8 +98,7 @@ namespace ctecka
 		{
 			get
 			{
-				string s = MyGLOBAL.ByteToHex(new byte[] { (byte)((_Device_Adress & 0x0000FF00) >> 8), (byte)(_Device_Adress & 0x000000FF) });
-				return s;
+				return MyGLOBAL.ByteToHex(new byte[] { (byte)((_Device_Adress & 0x0000FF00) >> 8), (byte)(_Device_Adress & 0x000000FF) });
 			}
 		}
 		public string Device_COM_name
@@ -169,8 +168,7 @@ namespace ctecka
 					_TimeLastPacketRecieved = DateTime.Now;
 					return;
 				}
-				bool TimeOverflowed = false;
-				TimeOverflowed = (DateTime.Now - _TimeLastPacketRecieved).TotalSeconds > 12.0;
+				bool TimeOverflowed = (DateTime.Now - _TimeLastPacketRecieved).TotalSeconds > 12.0;
 				if(_Comm_state != MyState.disconected)
 				{
 					if(!IsConnected || TimeOverflowed)
@@ -211,7 +209,6 @@ namespace ctecka
 						s = " (COM" + MyGLOBAL.COM_port_number.ToString() + ")";
 					}
 					MyGLOBAL.DisplayData(MessageType.Normal, MyLOCALIZATION.ValueFromKeyAndIndex("LOG1", "Searching device") + s, false, true, true);
-					_COMs_available = null;
 					_COMs_available = MySerialCommunication.COMs;
 					if(_COMs_available!= null && _COMs_available.Count > 0)
 					{

@@ -217,7 +217,7 @@ namespace ctecka
                 List<MyPIT_info> PITs_ = new List<MyPIT_info>();
 
                 //Byte 0 (n...Id-n...Id+3)
-                int N_PIT_packet = (int)(Data[0] >> 4) & 0x0F; //Max value 0x05
+                int N_PIT_packet = (Data[0] >> 4) & 0x0F; //Max value 0x05
 
                 //Byte 0..1 (n..Id .. n...Id+3)
                 int PIT_position_0 = (Data[0] & 0x0F) + ((Data[1] & 0x0F) * 10) + (((Data[1] >> 4) & 0x0F) * 100); //Max value 0x999
@@ -230,7 +230,7 @@ namespace ctecka
                     List<byte> PIT_bytes = Data.GetRange(2 + i * 22, 22);
 
                     //Create structure
-                    MyPIT_info aPIT = new MyPIT_info(PIT_position_0 + i, PIT_bytes.GetRange(0, 5), PIT_bytes[5], (List<byte>)PIT_bytes.GetRange(6, 16));
+                    MyPIT_info aPIT = new MyPIT_info(PIT_position_0 + i, PIT_bytes.GetRange(0, 5), PIT_bytes[5], PIT_bytes.GetRange(6, 16));
                     PITs_.Add(aPIT);
                 }
 
@@ -261,7 +261,7 @@ namespace ctecka
                 List<MyHistory_info> History_ = new List<MyHistory_info>();
 
                 //Byte 0 (n...Id-n...Id+3)
-                int N_PIT_packet = (int)(Data[0] >> 4) & 0x0F; //Max value 0x05
+                int N_PIT_packet = (Data[0] >> 4) & 0x0F; //Max value 0x05
 
                 //Byte 0..1 (n..Id .. n...Id+3)
                 int PIT_position_0 = (Data[0] & 0x0F) + ((Data[1] & 0x0F) * 10) + (((Data[1] >> 4) & 0x0F) * 100); //Max value 0x999
@@ -347,13 +347,13 @@ namespace ctecka
         public MyPacket(MyDevice aDevice, MyMessageType aMessageType, byte aCounter, ushort aSerialNumber, List<byte> aData)
         {
             List<byte> l = new List<byte>();
-            l.Add(0xFF); //Header
+            l.Add(Header);
             l.Add((byte)(((byte)aDevice << 6) | ((byte)aMessageType << 4) | (aCounter & 0x0F))); //Type
             l.Add((byte)(aSerialNumber & 0x00FF)); //Number
             l.Add((byte)((aSerialNumber & 0xFF00) >> 8)); //Number
             l.AddRange(aData); //Data
             l.Add(0x00); //CRC
-            l.Add(0xFE); //Footer
+            l.Add(Footer);
 
             _Packet_data = l;
             Packet_encode(); //Encode raw data to encoded packet
@@ -394,7 +394,7 @@ namespace ctecka
                     //CRC write/check
                     crc_test += decodedPacketData[i];
                 }
-                _CRC_sum = (byte)crc_test;
+                _CRC_sum = crc_test;
 
                 //Decode data
                 Data_decode(ref decodedPacketData, 1, decodedPacketData.Count - 3);
@@ -421,7 +421,7 @@ namespace ctecka
                 Data_encode(ref packet, 1, packet.Count - 3);
 
                 //Compute CRC
-                byte crc = (byte)0x00;
+                byte crc = 0x00;
                 for (int i = 0; i < packet.Count - 2; i++)
                 {
                     crc += packet[i];
