@@ -37,23 +37,21 @@ namespace ctecka
 
         public static string ValueFromKeyAndIndex(object aKey, string aDefaultText)
         {
+            if (aKey == null)
             {
-                if (aKey == null)
-                {
-                    return null;
-                }
-
-                string tagS = aKey.ToString();
-
-                List<string> list = ValuesFromKey(tagS);
-
-                    if (list == null || list.Count - 1 < MyGLOBAL.LanguageIndex)
-                    {
-                        return aDefaultText;
-                    }
-
-                    return list[MyGLOBAL.LanguageIndex];
+                return null;
             }
+
+            string tagS = aKey.ToString();
+
+            List<string> list = ValuesFromKey(tagS);
+
+            if (list == null || list.Count - 1 < MyGLOBAL.LanguageIndex)
+            {
+                return aDefaultText;
+            }
+
+            return list[MyGLOBAL.LanguageIndex];
         }
 
         public static void SetTextFromKeyAndIndex(object aControl, object aKey, int aLanguageIndex)
