@@ -112,9 +112,10 @@ namespace ctecka
 
                     MyLOCALIZATION.SetLanguage(this.Controls);
 
+                    MyStateRP02Change lastButtonState = _lastButtonState;
                     if (RP02 != null && RP02.IsConnected) SetButtonsEnabled(MyStateRP02Change.RP02_connected);
                     else SetButtonsEnabled(MyStateRP02Change.RP02_disconnected);
-                    SetButtonsEnabled(_lastButtonState);
+                    SetButtonsEnabled(lastButtonState);
                     dgvPITs.Columns.Clear();
                     if (DisplayedHistory) DisplayHistory();
                     else DisplayPITs(-1);
@@ -1122,6 +1123,7 @@ namespace ctecka
                     writeList.Add(winPIT._PIT); // Write new data
                     RP02.Send_W_PIT_write(writeList, false);
                 }
+                winPIT.Dispose();
                 if (RP02 != null) RP02._TimeLastPacketRecieved = DateTime.Now;
                 MyGLOBAL.IgnoreWatchDog = false;
             }

@@ -235,7 +235,7 @@ namespace ctecka
         {
             try
             {
-                MyGLOBAL.DisplayData(MessageType.Error, "Error: " + e.ToString(), true);
+                MyGLOBAL.DisplayData(MessageType.Error, "Error: " + e.EventType.ToString(), true);
             }
             catch (Exception ex)
             {
@@ -523,6 +523,7 @@ namespace ctecka
                                 if (aPacket.CRC_sum != 0)
                                 {
                                     Recieved_bytes.RemoveRange(0, i_ofs + 1);
+                                    i_ofs = 0;
                                     break;
                                 }
                                 else

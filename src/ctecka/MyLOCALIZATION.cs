@@ -210,7 +210,7 @@ namespace ctecka
                     text = aTextDefault;
                 }
 
-                string[] texts = null;
+                string[] texts = new string[0];
 
                 if (text != null)
                 {

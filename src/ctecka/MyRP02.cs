@@ -18,6 +18,7 @@ namespace ctecka
 		public string _Password = null;
 		Timer _timer = null;
 		Timer _timerStateInfo = null;
+		private readonly object _lock = new object(); // the watchdog and the received packets change the state one at a time
 
 		private MyState _Comm_state = MyState.disconected;
 		public bool OFFLINE = true;
@@ -136,6 +137,7 @@ namespace ctecka
 		}
 		private void _timer_Tick(object state)
 		{
+			Monitor.Enter(_lock);
 			try
 			{
 				_timer_Stop();
@@ -157,6 +159,10 @@ namespace ctecka
 			}
 			catch
 			{
+			}
+			finally
+			{
+				Monitor.Exit(_lock);
 			}
 		}
 		private void _timerStateInfo_Tick(object state)
@@ -783,6 +789,7 @@ namespace ctecka
 		}
 		private void MyRP02_dataRecieved(MyPacket aPacket)
 		{
+			Monitor.Enter(_lock);
 			try
 			{
 				if (_Comm_state == MyState.disconected)
@@ -1051,6 +1058,10 @@ namespace ctecka
 			}
 			catch
 			{
+			}
+			finally
+			{
+				Monitor.Exit(_lock);
 			}
 		}
 
